@@ -1,17 +1,15 @@
 // Stand-ins for the ad networks' SDKs that the game calls: Unity Ads, AdMob and Audience Network. No network
 // is reached: a requested ad is ready at once, and showing one prints a line naming its network.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
     public class MetaData
     {
-        public string category;
-        public Dictionary<string, object> values = new Dictionary<string, object>();
+        internal string text;
 
-        public MetaData(string category) => this.category = category;
-        public void Set(string key, object value) => values[key] = value;
+        public MetaData(string category) => text = category;
+        public void Set(string key, object value) => text += " " + key + "=" + value;
     }
 
     public static class Advertisement
@@ -27,11 +25,7 @@ namespace UnityEngine.Advertisements
                 Console.WriteLine("Unity Ads: ad shown");
         }
 
-        public static void SetMetaData(MetaData metaData)
-        {
-            foreach (var value in metaData.values)
-                Console.WriteLine("Unity Ads: " + metaData.category + " " + value.Key + "=" + value.Value);
-        }
+        public static void SetMetaData(MetaData metaData) => Console.WriteLine("Unity Ads: " + metaData.text);
     }
 }
 
