@@ -44,8 +44,8 @@ public class GameOverRewarded : MonoBehaviour
         {
             levelFail.SetActive(false);
             levelComplete.SetActive(true);
-            // Counts the failed level as passed, e.g. failing at build index 4 saves opl 5.
-            PlayerPrefs.SetInt("opl", SceneManager.GetActiveScene().buildIndex + 1);
+            // Counts the failed level as passed, e.g. failing at build index 4 saves opl 5 unless opl is higher.
+            PlayerPrefs.SetInt("opl", System.Math.Max(PlayerPrefs.GetInt("opl"), SceneManager.GetActiveScene().buildIndex + 1));
             // Cleared so one watched ad grants this reward once.
             RewardedVideoAdTest.instance.isADLoaded = false;
             SceneManager.LoadScene(11);

@@ -76,7 +76,7 @@ public class UIScript : MonoBehaviour {
 
     void Update()
     {
-       if(Input.GetKeyDown(KeyCode.Escape))
+       if(Input.GetKeyDown(KeyCode.Escape) && !dia_pause.activeSelf && !dia_failed.activeSelf)
         {
             BtnOk();
         }
@@ -102,8 +102,8 @@ public class UIScript : MonoBehaviour {
 
         // Adds to the stored total on every call. A missing key reads as 0.
         PlayerPrefs.SetInt("TotalScore", PlayerPrefs.GetInt("TotalScore") + score);
-        // Unlocks the next level by build index; finishing build index 3 stores 4.
-        PlayerPrefs.SetInt("opl", SceneManager.GetActiveScene().buildIndex + 1);
+        // Unlocks the next level by build index; finishing build index 3 stores 4 unless opl is higher.
+        PlayerPrefs.SetInt("opl", System.Math.Max(PlayerPrefs.GetInt("opl"), SceneManager.GetActiveScene().buildIndex + 1));
 
         // counter1 limits cache clearing to the first success.
         if (counter1 == 0)
@@ -188,7 +188,7 @@ public class UIScript : MonoBehaviour {
       // Time.timeScale persists across scene loads, so it is restored before leaving or the next
       // scene starts frozen.
       Time.timeScale = 1;
-      Application.LoadLevel("LevelsScene");
+      Application.LoadLevel(Application.loadedLevel);
 
     
     }

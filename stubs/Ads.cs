@@ -19,11 +19,7 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady() => ready;
 
-        public static void Show()
-        {
-            if (ready)
-                Console.WriteLine("Unity Ads: ad shown");
-        }
+        public static void Show() => Console.WriteLine("Unity Ads: ad shown");
 
         public static void SetMetaData(MetaData metaData) => Console.WriteLine("Unity Ads: " + metaData.text);
     }

@@ -21,7 +21,6 @@ public class GameTests
         Scenes.Boot();
     }
 
-    // Taps each line and returns what was printed meanwhile.
     string Run(params string[] taps)
     {
         log.GetStringBuilder().Clear();
@@ -103,6 +102,7 @@ public class GameTests
         var reward = Find<GameOverRewarded>();
         Run("GameOverRewarded.ShowRewardedLevel");
         Assert.True(reward.levelComplete.activeSelf && !reward.levelFail.activeSelf);
+        Run("LevelsSceneScript.Level2", "UIScript.Dia_Failed", "GameOverRewarded.ShowRewardedLevel");
         Assert.Equal(5, PlayerPrefs.GetInt("opl"));
         Assert.Equal(11, Engine.scene);
     }
@@ -144,10 +144,11 @@ public class GameTests
     {
         Run("LevelsSceneScript.Level3", "UIScript.BtnOk");
         Assert.Contains("Cache cleared", Run("UIScript.Dia_Success"));
-        Assert.True(Shown("Success dialog") && !Shown("Pause button"));
+        Assert.True(Shown("Success dialog") && !Shown("Pause button") && PlayerPrefs.GetInt("opl") == 4);
+        PlayerPrefs.SetInt("opl", 6);
         Assert.DoesNotContain("Cache cleared", Run("UIScript.Dia_Success"));
         Assert.Equal(200, PlayerPrefs.GetInt("TotalScore"));
-        Assert.Equal(4, PlayerPrefs.GetInt("opl"));
+        Assert.Equal(6, PlayerPrefs.GetInt("opl"));
     }
 
     [Fact]
@@ -192,18 +193,18 @@ public class GameTests
         Assert.Matches("volume=1 .*Sound button \\(Sound on\\)", Scenes.Status());
     }
 
-    // AdMob when Unity Ads is not ready, AdMob, the InterstitialAdTest ad, then back to Unity Ads.
+    // AdMob when Unity Ads is not ready, AdMob, the InterstitialAdTest ad, then Unity Ads; Restart reloads the level.
     [Fact]
     public void LeavingALevelRotatesTheAdNetworks()
     {
         var shown = new[] { "AdMob", "AdMob", "Audience Network", "Unity Ads" };
-        var leave = new[] { "UIScript.Btn_Restart", "UIScript.Btn_Next", "UIScript.BtnLevels", "UIScript.Btn_Restart" };
+        var leave = new[] { "UIScript.BtnLevels", "UIScript.Btn_Next", "UIScript.BtnLevels", "UIScript.Btn_Restart" };
         for (var i = 0; i < 4; i++)
         {
             Advertisement.ready = i == 3;
             Run("LevelsSceneScript.Level3");
             Assert.StartsWith(shown[i], Run(leave[i]));
-            Assert.Equal(11, Engine.scene);
+            Assert.Equal(i == 3 ? 3 : 11, Engine.scene);
         }
     }
 
