@@ -7,11 +7,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.EventSystems;
 
 
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using UnityEngine.Audio;
-using System.Collections;
-using UnityEngine;
 
 public class UIScript : MonoBehaviour {
 
