@@ -304,7 +304,7 @@ public class UIScript : MonoBehaviour {
     }
     public void LoadTheLevel(int levelIndex)
     {
-        loadingScreenBG.gameObject.SetActive(true);
+        loadingScreenBG.SetActive(true);
         progresBar.gameObject.SetActive(true);
         StartCoroutine(LoadLevelWithRealProgressBar(levelIndex));
     }
