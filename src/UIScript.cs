@@ -18,8 +18,8 @@ public class UIScript : MonoBehaviour {
     /// </summary>
     public static int Counter;
 		
-    private int counter1;
-    private int counter2;
+    private int successCounter;
+    private int failedCounter;
     public int score;
     public GameObject btn_pause;
     public GameObject objective;
@@ -101,18 +101,18 @@ public class UIScript : MonoBehaviour {
         // Unlocks the next level by build index; finishing build index 3 stores 4 unless opl is higher.
         PlayerPrefs.SetInt("opl", System.Math.Max(PlayerPrefs.GetInt("opl"), SceneManager.GetActiveScene().buildIndex + 1));
 
-        // counter1 limits cache clearing to the first success.
-        if (counter1 == 0)
+        // successCounter limits cache clearing to the first success.
+        if (successCounter == 0)
         {
             Caching.ClearCache();
-            counter1 = 1;
+            successCounter = 1;
         }
     }
 
     public void Dia_Failed()
     {
-        // counter2 makes the dialog and vibration happen only on the first failure.
-        if (counter2 == 0)
+        // failedCounter makes the dialog and vibration happen only on the first failure.
+        if (failedCounter == 0)
         {
             Time.timeScale = 0;
             dia_failed.SetActive(true);
@@ -120,7 +120,7 @@ public class UIScript : MonoBehaviour {
         }
 
         Caching.ClearCache();
-        counter2 = 1;
+        failedCounter = 1;
     }
 
     public void Dia_Paused()
