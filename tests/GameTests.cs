@@ -40,7 +40,7 @@ public class GameTests
         Engine.Frame();
     }
 
-    // Job 1, with a missing opl read as 0 and the badge on the next level only.
+    // A missing opl reads as 0; the badge shows on the next level only.
     [Fact]
     public void LevelSelectShowsLocksAndTheBadgeOnTheNextLevel()
     {
