@@ -40,14 +40,14 @@ public class GameOverRewarded : MonoBehaviour
 
     public void GiveRewardLevel()
     {
-        if (RewardedVideoAdTest.instance.isADLoaded == true)
+        if (RewardedVideoAdTest.instance.isRewardEarned == true)
         {
             levelFail.SetActive(false);
             levelComplete.SetActive(true);
             // Counts the failed level as passed, e.g. failing at build index 4 saves opl 5 unless opl is higher.
             PlayerPrefs.SetInt("opl", System.Math.Max(PlayerPrefs.GetInt("opl"), SceneManager.GetActiveScene().buildIndex + 1));
             // Cleared so one watched ad grants this reward once.
-            RewardedVideoAdTest.instance.isADLoaded = false;
+            RewardedVideoAdTest.instance.isRewardEarned = false;
             SceneManager.LoadScene(11);
         }
         else

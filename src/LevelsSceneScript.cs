@@ -144,13 +144,13 @@ public class LevelsSceneScript : MonoBehaviour
 
     public void GiveRewardLevel()
     {
-        if (RewardedVideoAdTest.instance.isADLoaded == true)
+        if (RewardedVideoAdTest.instance.isRewardEarned == true)
         {
             // Unlocks one more level, e.g. opl 3 becomes 4; a missing key counts as 1 here, so it
             // becomes 2.
             PlayerPrefs.SetInt("opl", PlayerPrefs.GetInt("opl", 1) + 1);
             // Cleared so one watched ad unlocks only one level.
-            RewardedVideoAdTest.instance.isADLoaded = false;
+            RewardedVideoAdTest.instance.isRewardEarned = false;
             // Reloading reruns each LevelLockingCheck.Start so the buttons reflect the new opl.
             Application.LoadLevel(Application.loadedLevel);
         }

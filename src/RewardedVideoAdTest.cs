@@ -7,7 +7,7 @@ public class RewardedVideoAdTest : MonoBehaviour
     // A video is loaded and can be shown.
     public bool isLoaded;
     // A video was watched to its end and its reward not yet given.
-    public bool isADLoaded;
+    public bool isRewardEarned;
     RewardedVideoAd rewardedVideoAd;
 
     void Awake()
@@ -37,7 +37,7 @@ public class RewardedVideoAdTest : MonoBehaviour
 
     void VideoCompleted()
     {
-        isADLoaded = true;
+        isRewardEarned = true;
         // rewardValue names the screen that asked for the video: 2 level select, 3 game over.
         if (_DataManager.rewardValue == 2)
         {
